@@ -1475,7 +1475,7 @@ namespace Requirements.Forms
 					grid[row,14].Value	= details.Approved;
 
 					if(details.AttachmentNames.Count > 0)
-						grid[row,3].MkImage = Image.FromFile(Application.StartupPath + "\\Images\\img_attachment.gif");
+						grid[row,3].MkImage = Image.FromFile(Application.StartupPath + "/Images/img_attachment.gif");
 					else
 						grid[row,3].MkImage = null;
 
@@ -2144,7 +2144,7 @@ namespace Requirements.Forms
 			SpreadsheetCell cell = (SpreadsheetCell)sender;
 			if(cell.Col == 2 && cell.MkImage == null)
 			{
-				grid[cell.Row, cell.Col].MkImage = Image.FromFile(Application.StartupPath + "\\Images\\img_flag.gif");
+				grid[cell.Row, cell.Col].MkImage = Image.FromFile(Application.StartupPath + "/Images/img_flag.gif");
 				grid[cell.Row, cell.Col].TxtImageAlignment = ContentAlignment.MiddleCenter;
 			}
 			else if(cell.Col == 2 && cell.MkImage != null)
@@ -2331,10 +2331,10 @@ namespace Requirements.Forms
 			sheet[1,0] = new LabelCell("", false, null, null);
 			sheet[1,1] = new LabelCell("", false, null, null);
 			sheet[1,2] = new LabelCell("", false, null, null);
-			sheet[1,2].MkImage				= Image.FromFile(Application.StartupPath + "\\Images\\img_flag.gif");
+			sheet[1,2].MkImage				= Image.FromFile(Application.StartupPath + "/Images/img_flag.gif");
 			sheet[1,2].TxtImageAlignment	= ContentAlignment.MiddleCenter;
 			sheet[1,3] = new LabelCell("", false, null, null);
-			sheet[1,3].MkImage				= Image.FromFile(Application.StartupPath + "\\Images\\img_attachment.gif");
+			sheet[1,3].MkImage				= Image.FromFile(Application.StartupPath + "/Images/img_attachment.gif");
 			sheet[1,3].TxtImageAlignment	= ContentAlignment.MiddleCenter;
 			sheet[1,4] = new LabelCell("Requirement Description", false, null, null);
 			sheet[1,5] = new LabelCell("Priority", false, null, null);
@@ -2786,7 +2786,7 @@ namespace Requirements.Forms
 
 						if(dataRow._IsFlagged)
 						{
-							grid[row,2].MkImage				= Image.FromFile(Application.StartupPath + "\\Images\\img_flag.gif");
+							grid[row,2].MkImage				= Image.FromFile(Application.StartupPath + "/Images/img_flag.gif");
 							grid[row,2].TxtImageAlignment	= ContentAlignment.MiddleCenter;
 						}
 
@@ -2794,13 +2794,13 @@ namespace Requirements.Forms
 						{
 							Font gridFont = grid.Font;
 							grid[row,4].TxtFont	= new Font(gridFont.Name, gridFont.Size, FontStyle.Bold);
-							grid[row,4].MkImage	= Image.FromFile(Application.StartupPath + "\\Images\\tree_expanded" + indentation + ".gif");
+							grid[row,4].MkImage	= Image.FromFile(Application.StartupPath + "/Images/tree_expanded" + indentation + ".gif");
 							((GridCell)grid[row,4]).IsParent	= isParent;
 							((GridCell)grid[row,4]).IsExpanded	= true;
 						}
 						else if(indentation > 0)
 						{
-							grid[row,4].MkImage	= Image.FromFile(Application.StartupPath + "\\Images\\tree_spacer" + indentation + ".gif");
+							grid[row,4].MkImage	= Image.FromFile(Application.StartupPath + "/Images/tree_spacer" + indentation + ".gif");
 						}
 
 						if(dataRow._ColumnData[0].ToString().Length > 0)
@@ -2862,7 +2862,7 @@ namespace Requirements.Forms
 					for(int x=0; x<RowAttachments.Count; x++)
 					{
 						if(((ArrayList)RowAttachments[x]).Count > 0)
-							grid[x,3].MkImage = Image.FromFile(Application.StartupPath + "\\Images\\img_attachment.gif");
+							grid[x,3].MkImage = Image.FromFile(Application.StartupPath + "/Images/img_attachment.gif");
 					}
 
 					try
