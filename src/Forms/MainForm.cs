@@ -274,7 +274,7 @@ namespace Requirements.Forms
 						parameter += arg;
 						parameter += " ";
 					}
-					commandLineFile = parameter;
+					commandLineFile = parameter.Trim();
 				}
 
 				Application.Run(requirements);
@@ -3320,7 +3320,7 @@ namespace Requirements.Forms
 			Font textFont = new Font("Arial", 10f);
 			Font boldFont = new Font("Arial", 10f, FontStyle.Bold);
 			Font italicFont = new Font("Arial", 10f, FontStyle.Italic);
-			StringFormat format = new StringFormat(StringFormatFlags.FitBlackBox);
+			StringFormat format = new StringFormat(StringFormatFlags.FitBlackBox | StringFormatFlags.NoClip);
 			RectangleF bounds;
 			float lines;
 			long revenue;
