@@ -3556,6 +3556,7 @@ namespace Requirements.Forms
 		{
 			string fileName;
 			RegistryKey registryKey = Registry.CurrentUser.CreateSubKey(@"Software\ProductDesigner\Settings");
+			recentFiles.Clear();
 
 			fileName = (string)registryKey.GetValue("File1");
 			if(fileName != null)

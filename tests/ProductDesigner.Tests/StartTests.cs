@@ -76,8 +76,10 @@ namespace Requirements.Tests
 		public void CancelQuitsWithoutTheMainWindow()
 		{
 			TestSupport.WhenShown(typeof(RegistrationForm), null, new TestSupport.FormAction(PressCancel));
-			TestSupport.WhenShown(typeof(MainForm), null, new TestSupport.FormAction(CloseMain));
+			Thread waiter = TestSupport.WhenShown(typeof(MainForm), null, new TestSupport.FormAction(CloseMain));
 			RunMain(new string[0]);
+			Thread.Sleep(1000);
+			waiter.Abort();
 			Assert.False(mainShown);
 		}
 
@@ -131,6 +133,21 @@ namespace Requirements.Tests
 					return;
 				}
 			}
+		}
+
+		[Fact]
+		public void ADocumentNamedOnTheCommandLineOpens()
+		{
+			string file = System.IO.Path.GetTempFileName();
+			MainForm saver = TestSupport.NewMainForm();
+			TestSupport.SetField(saver, "projectTitle", "Command Line Project");
+			saver.SaveDocument(file);
+			saver.Close();
+			TestSupport.WhenShown(typeof(RegistrationForm), null, new TestSupport.FormAction(ContinueEvaluation));
+			TestSupport.WhenShown(typeof(MainForm), null, new TestSupport.FormAction(CloseMain));
+			RunMain(new string[] { file });
+			TestSupport.SetField(saver, "commandLineFile", "");
+			Assert.StartsWith("Command Line Project", gridTitle);
 		}
 	}
 }

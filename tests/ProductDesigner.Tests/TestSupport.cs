@@ -133,8 +133,14 @@ namespace Requirements.Tests
 					if(found != null)
 					{
 						Thread.Sleep(200);
-						found.Invoke(new FormAction(action), new object[] { found });
-						return;
+						try
+						{
+							found.Invoke(new FormAction(action), new object[] { found });
+							return;
+						}
+						catch(InvalidOperationException)
+						{
+						}
 					}
 				}
 			}
