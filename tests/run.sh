@@ -4,6 +4,7 @@
 # Usage: tests/run.sh [xunit.console options, e.g. -class Requirements.Tests.GridTests]
 cd "$(dirname "$0")/.." || exit 1
 dotnet build tests/ProductDesigner.Tests -nologo -v q || exit 1
+dotnet build stubs/AutoUpdate -nologo -v q || exit 1
 export HOME=$(mktemp -d) MONO_REGISTRY_PATH=$(mktemp -d) MONO_IOMAP=all PATH="$PWD/stubs:$PATH"
 cd tests/ProductDesigner.Tests/bin/Debug || exit 1
 xvfb-run -a -s "-screen 0 1280x1024x24" mono xunit.console.exe ProductDesigner.Tests.dll -parallel none "$@"

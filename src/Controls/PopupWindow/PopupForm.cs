@@ -54,14 +54,16 @@ namespace Requirements.Controls.PopupWindow
         }
 
         /// <summary>
-        /// Shows the popup as a modal dialog.
+        /// Shows the popup in a message loop of its own.
         /// </summary>
         /// <param name="state">Not used.</param>
         public void RunDialog(object state)
         {
             // Blocks the calling thread until the popup closes; PopupManager calls this on a
-            // thread pool thread so that the manager's loop is not held up.
-            ShowDialog();
+            // thread pool thread so that the manager's loop is not held up. Not ShowDialog: under
+            // Mono a modal loop disables all the program's windows, and a popup disposed while
+            // modal leaves them disabled.
+            Application.Run(this);
         }
 
         /// <summary>
@@ -119,7 +121,8 @@ namespace Requirements.Controls.PopupWindow
             this.popupText.Name = "text";
             this.popupText.Size = new System.Drawing.Size(162, 96);
             this.popupText.TabIndex = 0;
-            this.popupText.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            // Mono's LinkLabel draws no text for a middle or bottom alignment and clips a centred one.
+            this.popupText.TextAlign = System.Drawing.ContentAlignment.TopLeft;
             this.popupText.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(link_OnClick);
  
             // 
