@@ -303,5 +303,19 @@ namespace Requirements.Tests
 			Assert.True(grid.GetRowHeight(3) > 0);
 			CloseMain();
 		}
+
+		[Fact]
+		public void DoubleClickTogglesTheFlagAndMarksTheDocumentUnsaved()
+		{
+			Open();
+			int x = grid.GetColWidth(0) + grid.GetColWidth(1) + 5;
+			int y = grid.GetRowHeight(0) + grid.GetRowHeight(1) + 5;
+			TestSupport.Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, x, y, 0));
+			Assert.NotNull(grid[2,2].MkImage);
+			Assert.False(Saved);
+			TestSupport.Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, x, y, 0));
+			Assert.Null(grid[2,2].MkImage);
+			CloseMain();
+		}
 	}
 }

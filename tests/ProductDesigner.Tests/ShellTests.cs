@@ -77,5 +77,25 @@ namespace Requirements.Tests
 			Assert.Contains("/Source/WhatsNew.htm", help);
 			main.Close();
 		}
+
+		[Fact]
+		public void AboutNamesTheProductAndItsCopyright()
+		{
+			MainForm main = TestSupport.NewMainForm();
+			TestSupport.WhenShown(typeof(AboutDialog), null, new TestSupport.FormAction(ReadAbout));
+			TestSupport.Call(main, "OnHelpAbout", null, EventArgs.Empty);
+			Assert.Contains("Product Designer 2003", about);
+			Assert.Contains("Copyright(c) 2003-2004, Jane Doe and Richard Roe", about);
+			main.Close();
+		}
+
+		string about = "";
+
+		void ReadAbout(Form form)
+		{
+			foreach(Control control in form.Controls)
+				about += control.Text + "\n";
+			TestSupport.Press(form, "OK");
+		}
 	}
 }
