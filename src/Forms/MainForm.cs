@@ -1689,6 +1689,7 @@ namespace Requirements.Forms
 			{
 				printDocument = new PrintDocument();
 				printDocument.DocumentName = m_fileName;
+				printDocument.DefaultPageSettings = pageSetting;
 				printDocument.PrintPage += new PrintPageEventHandler(OnPrintPage);
 				printDialog = new PrintDialog();
 				printDialog.Document = printDocument;
@@ -1865,6 +1866,9 @@ namespace Requirements.Forms
 			{
 				int row = grid.CurrentCell.Row;
 				grid.RemoveRow(row);
+				RowNotes.RemoveAt(row);
+				RowAttachments.RemoveAt(row);
+				RowLinks.RemoveAt(row);
 				grid.SelectCell(grid[row,4]);
 				ApplyRowStriping(ref grid);
 			}
@@ -2077,6 +2081,9 @@ namespace Requirements.Forms
 						do
 						{
 							grid.RemoveRow(row);
+							RowNotes.RemoveAt(row);
+							RowAttachments.RemoveAt(row);
+							RowLinks.RemoveAt(row);
 							cell = (GridCell)grid[row, 4];
 						}
 						while(cell.IndentLevel > level);
@@ -2084,6 +2091,9 @@ namespace Requirements.Forms
 					else
 					{
 						grid.RemoveRow(row);
+						RowNotes.RemoveAt(row);
+						RowAttachments.RemoveAt(row);
+						RowLinks.RemoveAt(row);
 					}
 					grid.SelectCell(grid[row,4]);
 					ApplyRowStriping(ref grid);
@@ -2453,6 +2463,8 @@ namespace Requirements.Forms
 			sheet[rowToInsertAt,18] = new SpreadsheetCell("");
 			sheet[rowToInsertAt,18].TxtCellFormat	= EditOptions.None;
 
+			if(sheet != grid)
+				return;
 			RowNotes.Insert(rowToInsertAt, new ArrayList());
 			RowAttachments.Insert(rowToInsertAt, new ArrayList());
 			RowLinks.Insert(rowToInsertAt, new ArrayList());
@@ -2546,6 +2558,8 @@ namespace Requirements.Forms
 					do
 					{
 						cell.Indent(1, true);
+						if(cell.IndentLevel == level)
+							return;
 						row++;
 						cell = (GridCell)grid[row, 4];
 					}
@@ -3379,7 +3393,7 @@ namespace Requirements.Forms
 									if(text.Length > 0)
 									{
 										charsPerLine = (right - x) / textFont.Size;
-										lines = text.Length / (int)charsPerLine;
+										lines = (text.Length + (int)charsPerLine - 1) / (int)charsPerLine;
 										bounds = new RectangleF(x, y, width, lines * 15f);
 										graphics.DrawString(text, italicFont, Brushes.Black, bounds, format);
 										y += lines * 15f;
@@ -3482,7 +3496,7 @@ namespace Requirements.Forms
 									if(text.Length > 0)
 									{
 										charsPerLine = (right - x) / textFont.Size;
-										lines = text.Length / (int)charsPerLine;
+										lines = (text.Length + (int)charsPerLine - 1) / (int)charsPerLine;
 										bounds = new RectangleF(x, y, width, lines * 15f);
 										graphics.DrawString(text, italicFont, Brushes.Black, bounds, format);
 										y += lines * 15f;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -193,6 +194,20 @@ namespace Requirements.Tests
 		}
 
 		[Fact]
+		public void IndentRefusedOnTheFirstParentLeavesItsChildren()
+		{
+			Open();
+			Rows("parent", "child", "child", "grandchild");
+			Indent(3, 1);
+			Indent(4, 1);
+			Indent(5, 2);
+			Indent(2, 1);
+			for(int row=2; row<6; row++)
+				Assert.Equal(row == 2 ? 0 : row == 5 ? 2 : 1, ((GridCell)grid[row,4]).IndentLevel);
+			CloseMain();
+		}
+
+		[Fact]
 		public void CollapseHidesDeeperRowsUpToTheFirstShallowerOne()
 		{
 			Open();
@@ -243,6 +258,34 @@ namespace Requirements.Tests
 			CloseMain();
 		}
 
+		[Fact]
+		public void DeletedRowsTakeTheirNotesAttachmentsAndLinksWithThem()
+		{
+			Open();
+			Rows("A", "B", "C", "D", "E");
+			for(int row=2; row<7; row++)
+			{
+				main.SetRowNotes(row, new ArrayList(new string[] { "note " + grid[row,4].Value }));
+				main.SetRowAttachments(row, new ArrayList(new string[] { "file " + grid[row,4].Value }));
+				main.SetRowLinks(row, new ArrayList(new string[] { "link " + grid[row,4].Value }));
+			}
+			grid.SelectCell(grid[3,4]);
+			TestSupport.Call(main, "OnDeleteRequirement", null, EventArgs.Empty);
+			Assert.Equal("note A", main.GetRowNotes(2)[0]);
+			Assert.Equal("file C", main.GetRowAttachments(3)[0]);
+			Assert.Equal("link C", main.GetRowLinks(3)[0]);
+
+			Indent(4, 1);
+			grid.SelectCell(grid[3,4]);
+			TestSupport.WhenShown(typeof(Form), "Confirmation", new TestSupport.FormAction(PressYes));
+			Toolbar("Delete");
+			Assert.Equal("E", grid[3,4].Value);
+			Assert.Equal("note E", main.GetRowNotes(3)[0]);
+			Assert.Equal("file E", main.GetRowAttachments(3)[0]);
+			Assert.Equal("link E", main.GetRowLinks(3)[0]);
+			CloseMain();
+		}
+
 		static void PressYes(Form box)
 		{
 			TestSupport.Press(box, "Yes");
@@ -279,6 +322,21 @@ namespace Requirements.Tests
 		}
 
 		[Fact]
+		public void SortingLeavesEachRowsLinksOnItsRow()
+		{
+			Open();
+			Rows("a", "b");
+			ArrayList links = new ArrayList(new string[] { "http://localhost/b" });
+			main.SetRowLinks(3, links);
+			grid.SelectCell(grid[1,5]);
+			TestSupport.Call(main, "OnSortColumn", grid[1,5], EventArgs.Empty);
+			Assert.True(((SheetGrid)TestSupport.Field(main, "gridSorted")).Visible);
+			TestSupport.Call(main, "OnClearSort", null, EventArgs.Empty);
+			Assert.Same(links, main.GetRowLinks(3));
+			CloseMain();
+		}
+
+		[Fact]
 		public void SaveAndOpenKeepTextIndentationAndParents()
 		{
 			Open();
@@ -304,16 +362,22 @@ namespace Requirements.Tests
 			CloseMain();
 		}
 
+		void DoubleClick(int x, int y)
+		{
+			TestSupport.Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, x, y, 0));
+			TestSupport.Call(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 2, x, y, 0));
+		}
+
 		[Fact]
 		public void DoubleClickTogglesTheFlagAndMarksTheDocumentUnsaved()
 		{
 			Open();
 			int x = grid.GetColWidth(0) + grid.GetColWidth(1) + 5;
 			int y = grid.GetRowHeight(0) + grid.GetRowHeight(1) + 5;
-			TestSupport.Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, x, y, 0));
+			DoubleClick(x, y);
 			Assert.NotNull(grid[2,2].MkImage);
 			Assert.False(Saved);
-			TestSupport.Call(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, x, y, 0));
+			DoubleClick(x, y);
 			Assert.Null(grid[2,2].MkImage);
 			CloseMain();
 		}

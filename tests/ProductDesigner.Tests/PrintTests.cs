@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using Requirements.Controls.Spreadsheet;
@@ -54,6 +55,56 @@ namespace Requirements.Tests
 			TestSupport.Call(main, "OnPrintPreview", null, EventArgs.Empty);
 			Assert.True(landscape);
 			main.Close();
+		}
+
+		/// <summary>
+		/// Prints the first page of a one-requirement outline into a bitmap and
+		/// returns the lowest pixel row with ink: the Priority line's.
+		/// </summary>
+		int LastInkedRow(string description)
+		{
+			SheetGrid grid = (SheetGrid)TestSupport.Field(main, "grid");
+			grid[2,4].Value = "Requirement";
+			grid[2,10].Value = description;
+			Bitmap page = new Bitmap(850, 300);
+			Graphics graphics = Graphics.FromImage(page);
+			graphics.Clear(Color.White);
+			TestSupport.Call(main, "OnPrintPage", null, new PrintPageEventArgs(graphics, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), null));
+			for(int y=page.Height - 1; y>0; y--)
+			{
+				for(int x=0; x<page.Width; x++)
+				{
+					if(page.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
+						return y;
+				}
+			}
+			return 0;
+		}
+
+		[Fact]
+		public void AShortDescriptionIsPrintedOnItsOwnLine()
+		{
+			main = TestSupport.NewMainForm();
+			int withoutDescription = LastInkedRow("");
+			Assert.Equal(withoutDescription + 15, LastInkedRow("Short"));
+			main.Close();
+		}
+
+		[Fact]
+		public void PageSetupSettingsReachThePrint()
+		{
+			main = TestSupport.NewMainForm();
+			TestSupport.WhenShown(typeof(Form), "Page Setup", new TestSupport.FormAction(ChooseLandscape));
+			TestSupport.Call(main, "OnPageSetup", null, EventArgs.Empty);
+			TestSupport.WhenShown(typeof(Form), "Print", new TestSupport.FormAction(PressPrint));
+			((MenuItem)TestSupport.Field(main, "menuItemPrint")).PerformClick();
+			Assert.True(((PrintDocument)TestSupport.Field(main, "printDocument")).DefaultPageSettings.Landscape);
+			main.Close();
+		}
+
+		void PressPrint(Form form)
+		{
+			TestSupport.Press(form, "Cancel");
 		}
 
 		void ChooseLandscape(Form form)

@@ -31,7 +31,7 @@ namespace Requirements.Tests
 			Thread thread = new Thread(new ParameterizedThreadStart(InvokeMain));
 			thread.SetApartmentState(ApartmentState.STA);
 			thread.Start(new object[] { main, args });
-			Assert.True(thread.Join(60000), "Main did not return");
+			Assert.True(thread.Join(TestSupport.WaitSeconds * 1000), "Main did not return");
 		}
 
 		static void InvokeMain(object state)

@@ -18,6 +18,11 @@ namespace Requirements.Tests
 	public class TestSupport
 	{
 		/// <summary>
+		/// How long a form waiter waits, and a start test for Main: a cold machine is slow.
+		/// </summary>
+		public const int WaitSeconds = 60;
+
+		/// <summary>
 		/// A MainForm with Main's lookup lists, shown so that onLoad lays out the document.
 		/// The quick start window is turned off and the update check has just run.
 		/// </summary>
@@ -113,7 +118,7 @@ namespace Requirements.Tests
 
 			public void Run()
 			{
-				DateTime end = DateTime.Now.AddSeconds(20);
+				DateTime end = DateTime.Now.AddSeconds(WaitSeconds);
 				while(DateTime.Now < end)
 				{
 					Thread.Sleep(100);

@@ -35,6 +35,7 @@ namespace Requirements.Controls.Spreadsheet
 		private AlignmentFlags	cellAlignment		= AlignmentFlags.All;
 		private SpreadsheetCell	currentCell			= null;
 		private SpreadsheetCell	editCell			= null;
+		private SpreadsheetCell	doubledCell			= null;
 		private bool			paintPending		= false;
 		private int				resizeCol			= -1;
 		private int[]			colX				= new int[1];
@@ -789,7 +790,7 @@ namespace Requirements.Controls.Spreadsheet
 				return;
 			if(e.Clicks > 1)
 			{
-				cell.RaiseDoubled();
+				doubledCell = cell;
 				return;
 			}
 			bool selected = cell == currentCell;
@@ -813,6 +814,10 @@ namespace Requirements.Controls.Spreadsheet
 		{
 			base.OnMouseUp(e);
 			resizeCol = -1;
+			SpreadsheetCell cell = doubledCell;
+			doubledCell = null;
+			if(cell != null)
+				cell.RaiseDoubled();
 		}
 
 		protected override void OnMouseWheel(MouseEventArgs e)
@@ -963,6 +968,9 @@ namespace Requirements.Controls.Spreadsheet
 
 		private void OnEditorLostFocus(object sender, EventArgs e)
 		{
+			Form form = FindForm();
+			if(form != null && form.ActiveControl is ToolBar)
+				return;
 			EndEdit(true);
 		}
 		#endregion
