@@ -89,9 +89,10 @@ namespace Requirements.Tests
 		}
 
 		/// <summary>
-		/// Waits on another thread for an open form of the given type (a MessageBox's form
-		/// is found by typeof(Form) with its Text as title), then runs the action on that
-		/// form's own thread. Used while the test thread sits in ShowDialog.
+		/// Waits on another thread for a form of the given type that opens after this call (a
+		/// MessageBox's form is found by typeof(Form) with its Text as title), then runs the
+		/// action on that form's own thread. Used while the test thread sits in ShowDialog.
+		/// Forms already open, such as another test's main window, are passed over.
 		/// </summary>
 		public static Thread WhenShown(Type formType, string title, FormAction action)
 		{
@@ -108,12 +109,14 @@ namespace Requirements.Tests
 			Type formType;
 			string title;
 			FormAction action;
+			ArrayList openBefore;
 
 			public FormWaiter(Type formType, string title, FormAction action)
 			{
 				this.formType = formType;
 				this.title = title;
 				this.action = action;
+				this.openBefore = new ArrayList(Application.OpenForms);
 			}
 
 			public void Run()
@@ -127,7 +130,7 @@ namespace Requirements.Tests
 					{
 						foreach(Form form in Application.OpenForms)
 						{
-							if(formType.IsInstanceOfType(form) && form.Visible && form.IsHandleCreated && (title == null || form.Text == title))
+							if(formType.IsInstanceOfType(form) && form.Visible && form.IsHandleCreated && (title == null || form.Text == title) && !openBefore.Contains(form))
 								found = form;
 						}
 					}
