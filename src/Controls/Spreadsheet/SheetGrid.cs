@@ -970,8 +970,17 @@ namespace Requirements.Controls.Spreadsheet
 		{
 			Form form = FindForm();
 			if(form != null && form.ActiveControl is ToolBar)
+			{
+				BeginInvoke(new MethodInvoker(KeepEditing));
 				return;
+			}
 			EndEdit(true);
+		}
+
+		private void KeepEditing()
+		{
+			if(editor.Visible)
+				editor.Focus();
 		}
 		#endregion
 	}
