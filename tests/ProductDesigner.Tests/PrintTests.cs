@@ -46,7 +46,7 @@ namespace Requirements.Tests
 		}
 
 		[Fact]
-		public void PageSetupSettingsReachThePrintPreview()
+		public void PageSetupSettingsReachThePrintPreviewAndThePrint()
 		{
 			main = TestSupport.NewMainForm();
 			TestSupport.WhenShown(typeof(Form), "Page Setup", new TestSupport.FormAction(ChooseLandscape));
@@ -54,6 +54,9 @@ namespace Requirements.Tests
 			TestSupport.WhenShown(typeof(PrintPreviewDialog), null, new TestSupport.FormAction(ReadPreview));
 			TestSupport.Call(main, "OnPrintPreview", null, EventArgs.Empty);
 			Assert.True(landscape);
+			TestSupport.WhenShown(typeof(Form), "Print", new TestSupport.FormAction(CancelPrint));
+			((MenuItem)TestSupport.Field(main, "menuItemPrint")).PerformClick();
+			Assert.True(((PrintDocument)TestSupport.Field(main, "printDocument")).DefaultPageSettings.Landscape);
 			main.Close();
 		}
 
@@ -90,19 +93,7 @@ namespace Requirements.Tests
 			main.Close();
 		}
 
-		[Fact]
-		public void PageSetupSettingsReachThePrint()
-		{
-			main = TestSupport.NewMainForm();
-			TestSupport.WhenShown(typeof(Form), "Page Setup", new TestSupport.FormAction(ChooseLandscape));
-			TestSupport.Call(main, "OnPageSetup", null, EventArgs.Empty);
-			TestSupport.WhenShown(typeof(Form), "Print", new TestSupport.FormAction(PressPrint));
-			((MenuItem)TestSupport.Field(main, "menuItemPrint")).PerformClick();
-			Assert.True(((PrintDocument)TestSupport.Field(main, "printDocument")).DefaultPageSettings.Landscape);
-			main.Close();
-		}
-
-		void PressPrint(Form form)
+		void CancelPrint(Form form)
 		{
 			TestSupport.Press(form, "Cancel");
 		}
