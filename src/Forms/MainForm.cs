@@ -2294,7 +2294,7 @@ namespace Requirements.Forms
 		private void OnMailRecipient(object sender, System.EventArgs e)
 		{
 			OnSave(sender, e);
-			Process.Start("mailto:&subject=Emailing: " + Uri.EscapeDataString(m_fileName.Substring(m_fileName.LastIndexOf("\\") + 1)) + "&body=Message.&attachment=" + Uri.EscapeDataString(m_fileName));
+			Process.Start("mailto:?subject=Emailing: " + Uri.EscapeDataString(m_fileName.Substring(m_fileName.LastIndexOf("\\") + 1)) + "&body=Message.&attachment=" + Uri.EscapeDataString(m_fileName));
 		}
 		#endregion
 
@@ -2714,6 +2714,7 @@ namespace Requirements.Forms
 				}
 				catch(Exception exception)
 				{
+					MessageBox.Show(this, exception.Message, "File Save Warning");
 					documentSaved = false;
 					EventLog eventLog = new EventLog();
 					eventLog.Source = "Product Designer 2003";
@@ -2764,6 +2765,7 @@ namespace Requirements.Forms
 					FileDataRow_1_0 dataRow = new FileDataRow_1_0();
 					stream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
 					BinaryFormatter formatter = new BinaryFormatter();
+					formatter.Binder = new DocumentBinder();
 					formatter.Deserialize(stream);
 					int rowCount = (int)formatter.Deserialize(stream);
 					if(rowCount > grid.RowCount)
@@ -2789,10 +2791,13 @@ namespace Requirements.Forms
 
 					int indentation = 0;
 					bool isParent = false;
-					for(row = 2; row < rowCount; row++)
+					row = 1;
+					for(int read = 2; read < rowCount; read++)
 					{
 						dataRow = (FileDataRow_1_0)formatter.Deserialize(stream);
-						dataRow._Row = row;
+						row = (dataRow._ColumnData[0].ToString().Length > 0) ? dataRow._Row : row + 1;
+						while(row >= grid.RowCount)
+							InsertRequirementRow(ref grid, grid.RowCount, true);
 						isParent = dataRow._IsParent;
 						((GridCell)grid[row,4]).IsParent = isParent;
 						indentation = dataRow._Indentation;
@@ -2899,6 +2904,7 @@ namespace Requirements.Forms
 				}
 				catch(Exception exception)
 				{
+					MessageBox.Show(this, exception.Message, "File Open Warning");
 					EventLog eventLog = new EventLog();
 					eventLog.Source = "Product Designer 2003";
 					eventLog.WriteEntry(exception.Message, EventLogEntryType.Error, 0);
@@ -3004,6 +3010,11 @@ namespace Requirements.Forms
 
 		private void ExportToExcel()
 		{
+			if(InvokeRequired)
+			{
+				Invoke(new ThreadStart(ExportToExcel));
+				return;
+			}
 			bool export = false;
 			Excel.ApplicationClass excelApp = null;
 			Excel.Workbook workbook = null;
@@ -3067,6 +3078,7 @@ namespace Requirements.Forms
 					}
 					catch(Exception exception)
 					{
+						try { excelApp.Quit(); } catch(Exception) { }
 						EventLog eventLog = new EventLog();
 						eventLog.Source = "Product Designer 2003";
 						eventLog.WriteEntry(exception.Message, EventLogEntryType.Error, 0);
@@ -3108,6 +3120,11 @@ namespace Requirements.Forms
 
 		private void ExportToWord()
 		{
+			if(InvokeRequired)
+			{
+				Invoke(new ThreadStart(ExportToWord));
+				return;
+			}
 			bool export = false;
 			Word.ApplicationClass wordApp = null;
 			Word.Document document = null;
@@ -3137,8 +3154,8 @@ namespace Requirements.Forms
 					try
 					{
 						this.Cursor = Cursors.WaitCursor;
-						RegistryKey registryKey = Registry.LocalMachine.CreateSubKey(@"Software\ProductDesigner\Settings");
-						if((string)registryKey.GetValue("PrdTemplate") != null)
+						RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(@"Software\ProductDesigner\Settings");
+						if(registryKey != null && (string)registryKey.GetValue("PrdTemplate") != null)
 							template = (string)registryKey.GetValue("PrdTemplate");
 
 						wordApp = new Word.ApplicationClass();
@@ -3203,6 +3220,9 @@ namespace Requirements.Forms
 					}
 					catch(Exception exception)
 					{
+						object saveChanges = Word.WdSaveOptions.wdDoNotSaveChanges;
+						object missing = Type.Missing;
+						try { wordApp.Quit(ref saveChanges, ref missing, ref missing); } catch(Exception) { }
 						EventLog eventLog = new EventLog();
 						eventLog.Source = "Product Designer 2003";
 						eventLog.WriteEntry(exception.Message, EventLogEntryType.Error, 0);
@@ -3301,6 +3321,7 @@ namespace Requirements.Forms
 					}
 					catch(Exception exception)
 					{
+						try { projectApp.Quit(MSProject.PjSaveType.pjDoNotSave); } catch(Exception) { }
 						EventLog eventLog = new EventLog();
 						eventLog.Source = "Product Designer 2003";
 						eventLog.WriteEntry(exception.Message, EventLogEntryType.Error, 0);
@@ -3648,6 +3669,7 @@ namespace Requirements.Forms
 							PopupManager popup = new PopupManager(components);
 							popup.Show("A new version of Product Designer 2003 is available.", this, new DataCallback(OpenUpdatesPage), null);
 						}
+						registryKey.SetValue("LastChecked", DateTime.Now.Ticks);
 					}
 				}
 				else

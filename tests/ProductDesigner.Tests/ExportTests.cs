@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Requirements.Controls.Spreadsheet;
@@ -107,6 +108,35 @@ namespace Requirements.Tests
 		{
 			string text = Export("ExportToProject", "MS Project");
 			Assert.Contains("\n1\tLogin\t1\t1440\tUsers sign in\n2\tPassword reset\t2\t2400\tBy mail\n1\tReports\t3\t960\tMonthly\n", text);
+		}
+
+		Thread dialogThread;
+
+		void PressSaveNoting(Form form)
+		{
+			dialogThread = Thread.CurrentThread;
+			TestSupport.Press(form, "Save");
+		}
+
+		[Fact]
+		public void TheMenusExportRunsOnTheWindowsThread()
+		{
+			Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Office\11.0\Excel");
+			MainForm form = NewDocument();
+			TestSupport.WhenShown(typeof(Form), "Save As", new TestSupport.FormAction(PressSaveNoting));
+			TestSupport.WhenShown(typeof(Form), "Information", new TestSupport.FormAction(PressOK));
+			TestSupport.Call(form, "OnSaveAsToExcel", null, EventArgs.Empty);
+			DateTime end = DateTime.Now.AddSeconds(TestSupport.WaitSeconds);
+			while(!informed && DateTime.Now < end)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+			Assert.True(informed);
+			Assert.Same(Thread.CurrentThread, dialogThread);
+			Assert.Single(Directory.GetFiles(folder));
+			TestSupport.SetField(form, "documentSaved", true);
+			form.Close();
 		}
 
 		[Fact]

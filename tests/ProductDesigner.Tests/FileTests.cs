@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Requirements.Controls.Spreadsheet;
@@ -9,7 +10,7 @@ using Xunit;
 namespace Requirements.Tests
 {
 	/// <summary>
-	/// Saving through File > Save and opening again from the recent files.
+	/// Saving through File > Save and opening again from the recent files; files that fail.
 	/// </summary>
 	public class FileTests
 	{
@@ -37,6 +38,73 @@ namespace Requirements.Tests
 
 			TestSupport.Call(main, "OnFile2", null, EventArgs.Empty);
 			Assert.Equal("Requirement of B", grid[2,4].Value.ToString());
+			main.Close();
+		}
+
+		[Fact]
+		public void RowsBelowAGapOfEmptyRowsOpenInTheirPlace()
+		{
+			string file = Path.GetTempFileName();
+			MainForm main = TestSupport.NewMainForm();
+			SheetGrid grid = (SheetGrid)TestSupport.Field(main, "grid");
+			grid[2,4].Value = "Before the gap";
+			grid[10,4].Value = "After the gap";
+			main.SaveDocument(file);
+			main.OpenDocument(file);
+			Assert.Equal("Before the gap", grid[2,4].Value.ToString());
+			Assert.Equal("After the gap", grid[10,4].Value.ToString());
+			Assert.Equal("", grid[8,4].Value.ToString());
+			main.Close();
+		}
+
+		string warning;
+
+		void ReadWarning(Form form)
+		{
+			warning = form.Text + ": " + (string)TestSupport.Field(form, "msgbox_text");
+			TestSupport.Press(form, "OK");
+		}
+
+		string Open(MainForm main, byte[] contents)
+		{
+			string file = Path.GetTempFileName();
+			File.WriteAllBytes(file, contents);
+			warning = null;
+			TestSupport.WhenShown(typeof(Form), "File Open Warning", new TestSupport.FormAction(ReadWarning));
+			main.OpenDocument(file);
+			return warning;
+		}
+
+		[Fact]
+		public void FilesThatCannotBeReadOrWrittenAreReported()
+		{
+			string file = Path.GetTempFileName();
+			MainForm main = TestSupport.NewMainForm();
+			SheetGrid grid = (SheetGrid)TestSupport.Field(main, "grid");
+			grid[2,4].Value = "Kept";
+			main.SaveDocument(file);
+			byte[] saved = File.ReadAllBytes(file);
+
+			byte[] cut = new byte[saved.Length / 2];
+			Array.Copy(saved, cut, cut.Length);
+			Assert.StartsWith("File Open Warning: ", Open(main, cut));
+
+			// A file whose first object is of a type no document holds: its other objects are those of a saved document.
+			MemoryStream stream = new MemoryStream(saved);
+			BinaryFormatter formatter = new BinaryFormatter();
+			formatter.Deserialize(stream);
+			MemoryStream other = new MemoryStream();
+			formatter.Serialize(other, new Version(1, 0));
+			other.Write(saved, (int)stream.Position, saved.Length - (int)stream.Position);
+			Assert.EndsWith("System.Version.", Open(main, other.ToArray()));
+			Assert.Equal("", grid[2,4].Value.ToString());
+
+			warning = null;
+			TestSupport.WhenShown(typeof(Form), "File Save Warning", new TestSupport.FormAction(ReadWarning));
+			main.SaveDocument(Path.Combine(file + ".missing", "A.prd"));
+			Assert.StartsWith("File Save Warning: ", warning);
+			Assert.False((bool)TestSupport.Field(main, "documentSaved"));
+			TestSupport.SetField(main, "documentSaved", true);
 			main.Close();
 		}
 	}

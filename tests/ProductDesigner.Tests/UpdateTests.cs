@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -120,6 +121,26 @@ namespace Requirements.Tests
 				service.Kill();
 				service.WaitForExit();
 			}
+		}
+
+		[Fact]
+		public void APopupBelowItsPlaceSlidesUpToIt()
+		{
+			PopupManager manager = new PopupManager();
+			PopupForm popup = new PopupForm("Below its place", null, null, null);
+			popup.Show();
+			Application.DoEvents();
+			int placeAbove = Screen.PrimaryScreen.WorkingArea.Bottom - 200;
+			popup.Location = new Point(0, placeAbove - popup.Height + 20);
+			int top = popup.Location.Y;
+			Type queued = typeof(PopupManager).GetNestedType("QueuedPopup", BindingFlags.NonPublic);
+			object tag = Activator.CreateInstance(queued, new object[] { popup, 100 });
+			queued.GetField("isPositioned").SetValue(tag, true);
+			TestSupport.Call(manager, "ArrangePopup", tag, placeAbove);
+			Application.DoEvents();
+			Assert.Equal(top - 1, popup.Location.Y);
+			popup.Close();
+			manager.Dispose();
 		}
 
 		[Fact]

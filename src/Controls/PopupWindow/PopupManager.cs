@@ -54,6 +54,9 @@ namespace Requirements.Controls.PopupWindow
         /// </summary>
         ManualResetEvent startEvent = new ManualResetEvent(false);
 
+        // Set by Dispose to end the loop thread
+        volatile bool stopLoop = false;
+
         protected bool showTimestamp = false;
         protected string defaultTitle = "Info";
 
@@ -191,7 +194,7 @@ namespace Requirements.Controls.PopupWindow
         {
             InitializeComponent();
             // The loop thread starts here, so every instance owns a thread that runs until the
-            // process ends.
+            // instance is disposed.
             startPopups();
         }
 
@@ -270,6 +273,8 @@ namespace Requirements.Controls.PopupWindow
             {
                 if (components != null)
                     components.Dispose();
+                stopLoop = true;
+                startEvent.Set();
             }
             base.Dispose(disposing);
         }
@@ -294,7 +299,7 @@ namespace Requirements.Controls.PopupWindow
         /// </summary>
         void MessageLoop() // Method will be started on popup processing thread
         {
-            while (true) // <<= Infinite loop, until the thread is present
+            while (!stopLoop) // <<= Loop until the manager is disposed
             {
                 // Blocks only while the event is reset, that is, when nothing is active; otherwise
                 // this returns at once and the loop runs once per tick.
@@ -341,13 +346,15 @@ namespace Requirements.Controls.PopupWindow
                         prev_top = ArrangePopup(popup, prev_top);
                 }
 
-                // Sleep comes before the emptiness check, so a popup added during the sleep sets
-                // the event again before it can be reset, though a Set arriving between the check
-                // and Reset can still be lost until the next Show.
+                // The check and the Reset run under the queue's lock, so a popup that Show queues
+                // either is seen here or sets the event after the Reset.
                 Thread.Sleep(tickInterval);
-                // Reset the startEvent when no popup is displayed
-                if (activePopups.Count == 0)
-                    startEvent.Reset();
+                // Reset the startEvent when no popup is displayed or waiting
+                lock (this)
+                {
+                    if (activePopups.Count == 0 && pendingQueue.Count == 0)
+                        startEvent.Reset();
+                }
             }
         }
 
@@ -409,7 +416,7 @@ namespace Requirements.Controls.PopupWindow
             int dy = 0;
             PopupForm pw = pInfo.Popup;
             // The bottom edge is compared with prev_top because each popup's bottom should settle
-            // at the top of the one below.
+            // spacing above the top of the one below.
             int currentTop = pw.DesktopBounds.Bottom;
             if (!pInfo.isPositioned)
             {
@@ -432,11 +439,11 @@ namespace Requirements.Controls.PopupWindow
             }
 
             // Calculate new popup Left and Top, appropriate with prev_top value
-            dy = Math.Abs(prev_top - currentTop);
-            // Moves at most slideStep pixels per tick toward the target, downward as popups below
-            // close; a smaller gap is closed in one step. For example, with a gap of 7 and a step
-            // of 1 it takes 7 ticks, while a gap of 0 gives dy 0.
-            dy = (dy > slideStep) ? slideStep : (prev_top - currentTop);
+            dy = Math.Abs(prev_top - spacing - currentTop);
+            // Moves at most slideStep pixels per tick toward the target, up or down; a smaller
+            // gap is closed in one step. For example, with a gap of 7 and a step of 1 it takes
+            // 7 ticks, while a gap of 0 gives dy 0.
+            dy = (dy > slideStep) ? slideStep * Math.Sign(prev_top - spacing - currentTop) : (prev_top - spacing - currentTop);
 
             Point pt = new Point(pw.Location.X, pw.Location.Y + dy);
 
