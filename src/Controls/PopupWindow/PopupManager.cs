@@ -228,22 +228,22 @@ namespace Requirements.Controls.PopupWindow
         /// <param name="ttl">Message timeout (in seconds)</param>
         public void Show(string caption, Control linkControl, DataCallback linkCallback, object linkArgument, int ttl)
         {
-            PopupForm popupInfo = new PopupForm(caption, linkCallback, linkControl, linkArgument);
+            PopupForm popupForm = new PopupForm(caption, linkCallback, linkControl, linkArgument);
 
             // define the popup name if needed
             if (showTimestamp)
-                popupInfo.Text = defaultTitle + " " + DateTime.Now.ToLongTimeString();
+                popupForm.Text = defaultTitle + " " + DateTime.Now.ToLongTimeString();
             else
-                popupInfo.Text = "Information";
+                popupForm.Text = "Information";
             
-            // Convert ttl from seconds to ms
-            int ttlms = ttl * 1000 / tickInterval;
-            QueuedPopup popupInfoTag = new QueuedPopup(popupInfo, ttlms);
+            // Convert ttl from seconds to ticks
+            int ttlTicks = ttl * 1000 / tickInterval;
+            QueuedPopup queuedPopup = new QueuedPopup(popupForm, ttlTicks);
 
             // The queue is shared with the loop thread, which dequeues under the same lock.
             lock (this)
             {
-                pendingQueue.Enqueue(popupInfoTag);
+                pendingQueue.Enqueue(queuedPopup);
             }
             // Sets the event after enqueuing, so the loop wakes and sees the new entry on its next
             // pass.
@@ -299,14 +299,14 @@ namespace Requirements.Controls.PopupWindow
         /// </summary>
         void MessageLoop() // Method will be started on popup processing thread
         {
-            while (!stopLoop) // <<= Loop until the manager is disposed
+            while (!stopLoop) // Loop until the manager is disposed
             {
                 // Blocks only while the event is reset, that is, when nothing is active; otherwise
                 // this returns at once and the loop runs once per tick.
-                startEvent.WaitOne(); // <<= wait for signal
+                startEvent.WaitOne(); // wait for signal
 
                 // Remove expired popups
-                QueuedPopup popupInfoTag;
+                QueuedPopup queuedPopup;
                 ArrayList disposePopups = new ArrayList();
                 // IsExpired counts down a tick on each call, so it must be called exactly once per
                 // popup per pass.
@@ -332,9 +332,9 @@ namespace Requirements.Controls.PopupWindow
                 {
                     lock (this)
                     {
-                        popupInfoTag = (QueuedPopup)pendingQueue.Dequeue();
+                        queuedPopup = (QueuedPopup)pendingQueue.Dequeue();
                     }
-                    activePopups.Add(popupInfoTag);
+                    activePopups.Add(queuedPopup);
                 }
 
                 // Calculate new popup locations
@@ -377,12 +377,12 @@ namespace Requirements.Controls.PopupWindow
             /// <summary>
             /// Constructor
             /// </summary>
-            /// <param name="_pInfo"></param>
-            /// <param name="_ttl"></param>
-            public QueuedPopup(PopupForm _pInfo, int _ttl)
+            /// <param name="popup"></param>
+            /// <param name="ticks"></param>
+            public QueuedPopup(PopupForm popup, int ticks)
             {
-                Popup = _pInfo;
-                remainingTicks = _ttl;
+                Popup = popup;
+                remainingTicks = ticks;
             }
             public bool isPositioned = false;
 
@@ -393,11 +393,11 @@ namespace Requirements.Controls.PopupWindow
             /// <returns></returns>
             public bool IsExpired()
             {
-                // <<== Remove canceled popups
+                // Remove canceled popups
                 if (Popup.Enabled == false)
                     return true;
 
-                // <<== Check for expiring
+                // Check for expiring
                 if (--remainingTicks < 0)
                     return true;
                 return false;
@@ -408,52 +408,52 @@ namespace Requirements.Controls.PopupWindow
         /// Calculate new position and shows popup
         /// Called from MessageLoop
         /// </summary>
-        /// <param name="pInfo">popup tag</param>
+        /// <param name="queuedPopup">popup tag</param>
         /// <param name="prev_top">new y top if popup is invisible</param>
         /// <returns>new y top</returns>
-        protected int ArrangePopup(QueuedPopup pInfo, int prev_top)
+        protected int ArrangePopup(QueuedPopup queuedPopup, int prev_top)
         {
             int dy = 0;
-            PopupForm pw = pInfo.Popup;
+            PopupForm popup = queuedPopup.Popup;
             // The bottom edge is compared with prev_top because each popup's bottom should settle
             // spacing above the top of the one below.
-            int currentTop = pw.DesktopBounds.Bottom;
-            if (!pInfo.isPositioned)
+            int currentBottom = popup.DesktopBounds.Bottom;
+            if (!queuedPopup.isPositioned)
             {
                 // First placement drops the popup straight into its slot, flush right on the
                 // working area, without sliding.
-                int calcTop = prev_top - pw.Height - spacing;
-                pw.Location =
+                int calcTop = prev_top - popup.Height - spacing;
+                popup.Location =
                     new Point(
-                        Screen.PrimaryScreen.WorkingArea.Right - pw.Width,
+                        Screen.PrimaryScreen.WorkingArea.Right - popup.Width,
                         calcTop);
 
                 // Set before the dialog is queued, so later ticks slide the popup rather than
                 // opening it again.
-                pInfo.isPositioned = true;
+                queuedPopup.isPositioned = true;
                 // Show Popup at it's top location
-                ThreadPool.QueueUserWorkItem(new WaitCallback(pw.RunDialog));
+                ThreadPool.QueueUserWorkItem(new WaitCallback(popup.RunDialog));
 
                 // Don't count hidden popup
                 return calcTop;
             }
 
             // Calculate new popup Left and Top, appropriate with prev_top value
-            dy = Math.Abs(prev_top - spacing - currentTop);
+            dy = Math.Abs(prev_top - spacing - currentBottom);
             // Moves at most slideStep pixels per tick toward the target, up or down; a smaller
             // gap is closed in one step. For example, with a gap of 7 and a step of 1 it takes
             // 7 ticks, while a gap of 0 gives dy 0.
-            dy = (dy > slideStep) ? slideStep * Math.Sign(prev_top - spacing - currentTop) : (prev_top - spacing - currentTop);
+            dy = (dy > slideStep) ? slideStep * Math.Sign(prev_top - spacing - currentBottom) : (prev_top - spacing - currentBottom);
 
-            Point pt = new Point(pw.Location.X, pw.Location.Y + dy);
+            Point pt = new Point(popup.Location.X, popup.Location.Y + dy);
 
-            if (pw.Created && !pw.Disposing)
+            if (popup.Created && !popup.Disposing)
             {
                 // Location must be set on the thread that owns the form's handle, so it goes
                 // through BeginInvoke; the top returned below is read before that move is applied.
-                pw.BeginInvoke(new PopupDataHandler(pInfo.Popup.SetLocation), pt);
+                popup.BeginInvoke(new PopupDataHandler(popup.SetLocation), pt);
                 // Return updated Top
-                return pw.DesktopBounds.Top;
+                return popup.DesktopBounds.Top;
             }
             // A popup without a live handle takes no space, so the next one stacks at the same
             // prev_top.
