@@ -31,27 +31,27 @@ namespace Requirements.Forms
 		private System.Windows.Forms.MenuItem menuItemNew;
 		private System.Windows.Forms.MenuItem menuItemOpen;
 		private System.Windows.Forms.MenuItem menuItemClose;
-		private System.Windows.Forms.MenuItem menuItemFileSep;
+		private System.Windows.Forms.MenuItem menuItemFileSep1;
 		private System.Windows.Forms.MenuItem menuItemSave;
 		private System.Windows.Forms.MenuItem menuItemSaveAs;
 		private System.Windows.Forms.MenuItem menuItemSaveAsExcel;
 		private System.Windows.Forms.MenuItem menuItemSaveAsMSProject;
 		private System.Windows.Forms.MenuItem menuItemSaveAsWord;
 		private System.Windows.Forms.MenuItem menuItemSaveAsWebPage;
-		private System.Windows.Forms.MenuItem menuItemItem2;
+		private System.Windows.Forms.MenuItem menuItemFileSep2;
 		private System.Windows.Forms.MenuItem menuItemSendTo;
 		private System.Windows.Forms.MenuItem menuItemMailRecipient;
-		private System.Windows.Forms.MenuItem menuItemSend;
+		private System.Windows.Forms.MenuItem menuItemFileSep3;
 		private System.Windows.Forms.MenuItem menuItemPageSetup;
 		private System.Windows.Forms.MenuItem menuItemPrintPreview;
 		private System.Windows.Forms.MenuItem menuItemPrint;
-		private System.Windows.Forms.MenuItem menuItemItem11;
+		private System.Windows.Forms.MenuItem menuItemFileSep4;
 		private System.Windows.Forms.MenuItem menuItemRecentFiles;
 		private System.Windows.Forms.MenuItem menuItemFile1;
 		private System.Windows.Forms.MenuItem menuItemFile2;
 		private System.Windows.Forms.MenuItem menuItemFile3;
 		private System.Windows.Forms.MenuItem menuItemFile4;
-		private System.Windows.Forms.MenuItem menuItemItem17;
+		private System.Windows.Forms.MenuItem menuItemFileSep5;
 		private System.Windows.Forms.MenuItem menuItemExit;
 		private System.Windows.Forms.MenuItem menuItemEdit;
 		private System.Windows.Forms.MenuItem menuItemUndo;
@@ -81,14 +81,14 @@ namespace Requirements.Forms
 		private System.Windows.Forms.MenuItem menuItemFont;
 		private System.Windows.Forms.MenuItem menuItemTools;
 		private System.Windows.Forms.MenuItem menuItemSpelling;
-		private System.Windows.Forms.MenuItem menuItemItem38;
+		private System.Windows.Forms.MenuItem menuItemToolsSep1;
 		private System.Windows.Forms.MenuItem menuItemOptions;
 		private System.Windows.Forms.MenuItem menuItemSetCategories;
 		private System.Windows.Forms.MenuItem menuItemSetPriorities;
 		private System.Windows.Forms.MenuItem menuItemSetAvailableResources;
 		private System.Windows.Forms.MenuItem menuItemSetTypes;
 		private System.Windows.Forms.MenuItem menuItemSetSources;
-		private System.Windows.Forms.MenuItem menuItemToolsSep;
+		private System.Windows.Forms.MenuItem menuItemToolsSep2;
 		private System.Windows.Forms.MenuItem menuItemProtectDocument;
 		private System.Windows.Forms.MenuItem menuItemProject;
 		private System.Windows.Forms.MenuItem menuItemProjectInformation;
@@ -311,27 +311,27 @@ namespace Requirements.Forms
 			this.menuItemNew = new System.Windows.Forms.MenuItem();
 			this.menuItemOpen = new System.Windows.Forms.MenuItem();
 			this.menuItemClose = new System.Windows.Forms.MenuItem();
-			this.menuItemFileSep = new System.Windows.Forms.MenuItem();
+			this.menuItemFileSep1 = new System.Windows.Forms.MenuItem();
 			this.menuItemSave = new System.Windows.Forms.MenuItem();
 			this.menuItemSaveAs = new System.Windows.Forms.MenuItem();
 			this.menuItemSaveAsExcel = new System.Windows.Forms.MenuItem();
 			this.menuItemSaveAsMSProject = new System.Windows.Forms.MenuItem();
 			this.menuItemSaveAsWord = new System.Windows.Forms.MenuItem();
 			this.menuItemSaveAsWebPage = new System.Windows.Forms.MenuItem();
-			this.menuItemItem2 = new System.Windows.Forms.MenuItem();
+			this.menuItemFileSep2 = new System.Windows.Forms.MenuItem();
 			this.menuItemSendTo = new System.Windows.Forms.MenuItem();
 			this.menuItemMailRecipient = new System.Windows.Forms.MenuItem();
-			this.menuItemSend = new System.Windows.Forms.MenuItem();
+			this.menuItemFileSep3 = new System.Windows.Forms.MenuItem();
 			this.menuItemPageSetup = new System.Windows.Forms.MenuItem();
 			this.menuItemPrintPreview = new System.Windows.Forms.MenuItem();
 			this.menuItemPrint = new System.Windows.Forms.MenuItem();
-			this.menuItemItem11 = new System.Windows.Forms.MenuItem();
+			this.menuItemFileSep4 = new System.Windows.Forms.MenuItem();
 			this.menuItemRecentFiles = new System.Windows.Forms.MenuItem();
 			this.menuItemFile1 = new System.Windows.Forms.MenuItem();
 			this.menuItemFile2 = new System.Windows.Forms.MenuItem();
 			this.menuItemFile3 = new System.Windows.Forms.MenuItem();
 			this.menuItemFile4 = new System.Windows.Forms.MenuItem();
-			this.menuItemItem17 = new System.Windows.Forms.MenuItem();
+			this.menuItemFileSep5 = new System.Windows.Forms.MenuItem();
 			this.menuItemExit = new System.Windows.Forms.MenuItem();
 			this.menuItemEdit = new System.Windows.Forms.MenuItem();
 			this.menuItemUndo = new System.Windows.Forms.MenuItem();
@@ -361,14 +361,14 @@ namespace Requirements.Forms
 			this.menuItemFont = new System.Windows.Forms.MenuItem();
 			this.menuItemTools = new System.Windows.Forms.MenuItem();
 			this.menuItemSpelling = new System.Windows.Forms.MenuItem();
-			this.menuItemItem38 = new System.Windows.Forms.MenuItem();
+			this.menuItemToolsSep1 = new System.Windows.Forms.MenuItem();
 			this.menuItemOptions = new System.Windows.Forms.MenuItem();
 			this.menuItemSetCategories = new System.Windows.Forms.MenuItem();
 			this.menuItemSetPriorities = new System.Windows.Forms.MenuItem();
 			this.menuItemSetAvailableResources = new System.Windows.Forms.MenuItem();
 			this.menuItemSetTypes = new System.Windows.Forms.MenuItem();
 			this.menuItemSetSources = new System.Windows.Forms.MenuItem();
-			this.menuItemToolsSep = new System.Windows.Forms.MenuItem();
+			this.menuItemToolsSep2 = new System.Windows.Forms.MenuItem();
 			this.menuItemProtectDocument = new System.Windows.Forms.MenuItem();
 			this.menuItemProject = new System.Windows.Forms.MenuItem();
 			this.menuItemProjectInformation = new System.Windows.Forms.MenuItem();
@@ -469,22 +469,22 @@ namespace Requirements.Forms
 																						 this.menuItemNew,
 																						 this.menuItemOpen,
 																						 this.menuItemClose,
-																						 this.menuItemFileSep,
+																						 this.menuItemFileSep1,
 																						 this.menuItemSave,
 																						 this.menuItemSaveAs,
 																						 this.menuItemSaveAsExcel,
 																						 this.menuItemSaveAsMSProject,
 																						 this.menuItemSaveAsWord,
 																						 this.menuItemSaveAsWebPage,
-																						 this.menuItemItem2,
+																						 this.menuItemFileSep2,
 																						 this.menuItemSendTo,
-																						 this.menuItemSend,
+																						 this.menuItemFileSep3,
 																						 this.menuItemPageSetup,
 																						 this.menuItemPrintPreview,
 																						 this.menuItemPrint,
-																						 this.menuItemItem11,
+																						 this.menuItemFileSep4,
 																						 this.menuItemRecentFiles,
-																						 this.menuItemItem17,
+																						 this.menuItemFileSep5,
 																						 this.menuItemExit});
 			this.menuItemFile.Text = "&File";
 			// 
@@ -506,10 +506,10 @@ namespace Requirements.Forms
 			this.menuItemClose.Text = "&Close";
 			this.menuItemClose.Click += new System.EventHandler(this.OnClose);
 			// 
-			// menuItemFileSep
+			// menuItemFileSep1
 			// 
-			this.menuItemFileSep.Index = 3;
-			this.menuItemFileSep.Text = "-";
+			this.menuItemFileSep1.Index = 3;
+			this.menuItemFileSep1.Text = "-";
 			// 
 			// menuItemSave
 			// 
@@ -547,10 +547,10 @@ namespace Requirements.Forms
 			this.menuItemSaveAsWebPage.Text = "Save As We&b Page...";
 			this.menuItemSaveAsWebPage.Visible = false;
 			// 
-			// menuItemItem2
+			// menuItemFileSep2
 			// 
-			this.menuItemItem2.Index = 10;
-			this.menuItemItem2.Text = "-";
+			this.menuItemFileSep2.Index = 10;
+			this.menuItemFileSep2.Text = "-";
 			// 
 			// menuItemSendTo
 			// 
@@ -566,11 +566,11 @@ namespace Requirements.Forms
 			this.menuItemMailRecipient.Text = "Mail Recipient";
 			this.menuItemMailRecipient.Click += new System.EventHandler(this.OnMailRecipient);
 			// 
-			// menuItemSend
+			// menuItemFileSep3
 			// 
-			this.menuItemSend.Index = 12;
-			this.menuItemSend.Text = "-";
-			this.menuItemSend.Visible = false;
+			this.menuItemFileSep3.Index = 12;
+			this.menuItemFileSep3.Text = "-";
+			this.menuItemFileSep3.Visible = false;
 			// 
 			// menuItemPageSetup
 			// 
@@ -590,10 +590,10 @@ namespace Requirements.Forms
 			this.menuItemPrint.Text = "&Print";
 			this.menuItemPrint.Click += new System.EventHandler(this.OnPrint);
 			// 
-			// menuItemItem11
+			// menuItemFileSep4
 			// 
-			this.menuItemItem11.Index = 16;
-			this.menuItemItem11.Text = "-";
+			this.menuItemFileSep4.Index = 16;
+			this.menuItemFileSep4.Text = "-";
 			// 
 			// menuItemRecentFiles
 			// 
@@ -633,10 +633,10 @@ namespace Requirements.Forms
 			this.menuItemFile4.Visible = false;
 			this.menuItemFile4.Click += new System.EventHandler(this.OnFile4);
 			// 
-			// menuItemItem17
+			// menuItemFileSep5
 			// 
-			this.menuItemItem17.Index = 18;
-			this.menuItemItem17.Text = "-";
+			this.menuItemFileSep5.Index = 18;
+			this.menuItemFileSep5.Text = "-";
 			// 
 			// menuItemExit
 			// 
@@ -822,14 +822,14 @@ namespace Requirements.Forms
 			this.menuItemTools.Index = 5;
 			this.menuItemTools.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																						  this.menuItemSpelling,
-																						  this.menuItemItem38,
+																						  this.menuItemToolsSep1,
 																						  this.menuItemOptions,
 																						  this.menuItemSetCategories,
 																						  this.menuItemSetPriorities,
 																						  this.menuItemSetAvailableResources,
 																						  this.menuItemSetTypes,
 																						  this.menuItemSetSources,
-																						  this.menuItemToolsSep,
+																						  this.menuItemToolsSep2,
 																						  this.menuItemProtectDocument});
 			this.menuItemTools.Text = "&Tools";
 			// 
@@ -840,11 +840,11 @@ namespace Requirements.Forms
 			this.menuItemSpelling.Visible = false;
 			this.menuItemSpelling.Click += new System.EventHandler(this.OnSpelling);
 			// 
-			// menuItemItem38
+			// menuItemToolsSep1
 			// 
-			this.menuItemItem38.Index = 1;
-			this.menuItemItem38.Text = "-";
-			this.menuItemItem38.Visible = false;
+			this.menuItemToolsSep1.Index = 1;
+			this.menuItemToolsSep1.Text = "-";
+			this.menuItemToolsSep1.Visible = false;
 			// 
 			// menuItemOptions
 			// 
@@ -883,10 +883,10 @@ namespace Requirements.Forms
 			this.menuItemSetSources.Text = "Set Requirement &Sources...";
 			this.menuItemSetSources.Click += new System.EventHandler(this.OnSources);
 			// 
-			// menuItemToolsSep
+			// menuItemToolsSep2
 			// 
-			this.menuItemToolsSep.Index = 8;
-			this.menuItemToolsSep.Text = "-";
+			this.menuItemToolsSep2.Index = 8;
+			this.menuItemToolsSep2.Text = "-";
 			// 
 			// menuItemProtectDocument
 			// 
