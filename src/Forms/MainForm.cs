@@ -185,7 +185,7 @@ namespace Requirements.Forms
 		public Hashtable CategoryOptions	= new Hashtable();
 		public Hashtable SourceOptions		= new Hashtable();
 		string		applicationTitle	= "Product Designer 2003";
-		public ArrayList RowNotes			= new ArrayList(500);
+		public ArrayList RowAttachmentContents	= new ArrayList(500);
 		public ArrayList RowAttachments		= new ArrayList(500);
 		public ArrayList RowLinks			= new ArrayList(500);
 		ArrayList	recentFiles			= new ArrayList();
@@ -262,7 +262,7 @@ namespace Requirements.Forms
 
 				for(int c=0; c<500; c++)
 				{
-					requirements.RowNotes.Add(new ArrayList());
+					requirements.RowAttachmentContents.Add(new ArrayList());
 					requirements.RowAttachments.Add(new ArrayList());
 					requirements.RowLinks.Add(new ArrayList());
 				}
@@ -1457,7 +1457,7 @@ namespace Requirements.Forms
 					details.DateEntered = DateTime.Now;
 
 				details.AttachmentNames		= GetRowAttachments(row);
-				details.AttachmentContents	= GetRowNotes(row);
+				details.AttachmentContents	= GetRowAttachmentContents(row);
 				details.WebReferenceUrls	= GetRowLinks(row);
 				details.IsLocked			= documentLocked;
 				details.SelectedTab			= selectedTab;
@@ -1480,7 +1480,7 @@ namespace Requirements.Forms
 						grid[row,3].MkImage = null;
 
 					SetRowAttachments(row, details.AttachmentNames);
-					SetRowNotes(row, details.AttachmentContents);
+					SetRowAttachmentContents(row, details.AttachmentContents);
 					SetRowLinks(row, details.WebReferenceUrls);
 				}
 			}
@@ -1589,7 +1589,7 @@ namespace Requirements.Forms
 
 				for(int x=0; x<500; x++)
 				{
-					RowNotes.Add(new ArrayList());
+					RowAttachmentContents.Add(new ArrayList());
 					RowAttachments.Add(new ArrayList());
 					RowLinks.Add(new ArrayList());
 				}
@@ -1866,7 +1866,7 @@ namespace Requirements.Forms
 			{
 				int row = grid.CurrentCell.Row;
 				grid.RemoveRow(row);
-				RowNotes.RemoveAt(row);
+				RowAttachmentContents.RemoveAt(row);
 				RowAttachments.RemoveAt(row);
 				RowLinks.RemoveAt(row);
 				grid.SelectCell(grid[row,4]);
@@ -2081,7 +2081,7 @@ namespace Requirements.Forms
 						do
 						{
 							grid.RemoveRow(row);
-							RowNotes.RemoveAt(row);
+							RowAttachmentContents.RemoveAt(row);
 							RowAttachments.RemoveAt(row);
 							RowLinks.RemoveAt(row);
 							cell = (GridCell)grid[row, 4];
@@ -2091,7 +2091,7 @@ namespace Requirements.Forms
 					else
 					{
 						grid.RemoveRow(row);
-						RowNotes.RemoveAt(row);
+						RowAttachmentContents.RemoveAt(row);
 						RowAttachments.RemoveAt(row);
 						RowLinks.RemoveAt(row);
 					}
@@ -2465,7 +2465,7 @@ namespace Requirements.Forms
 
 			if(sheet != grid)
 				return;
-			RowNotes.Insert(rowToInsertAt, new ArrayList());
+			RowAttachmentContents.Insert(rowToInsertAt, new ArrayList());
 			RowAttachments.Insert(rowToInsertAt, new ArrayList());
 			RowLinks.Insert(rowToInsertAt, new ArrayList());
 		}
@@ -2698,7 +2698,7 @@ namespace Requirements.Forms
 					}
 
 					formatter.Serialize(stream, RowAttachments);
-					formatter.Serialize(stream, RowNotes);
+					formatter.Serialize(stream, RowAttachmentContents);
 					formatter.Serialize(stream, RowLinks);
 					formatter.Serialize(stream, documentLocked);
 					formatter.Serialize(stream, documentPassword);
@@ -2756,7 +2756,7 @@ namespace Requirements.Forms
 
 					for(int x=0; x<500; x++)
 					{
-						RowNotes.Add(new ArrayList());
+						RowAttachmentContents.Add(new ArrayList());
 						RowAttachments.Add(new ArrayList());
 						RowLinks.Add(new ArrayList());
 					}
@@ -2875,7 +2875,7 @@ namespace Requirements.Forms
 					dataRow = (FileDataRow_1_0)formatter.Deserialize(stream);
 					dataRow = (FileDataRow_1_0)formatter.Deserialize(stream);
 					RowAttachments	= (ArrayList)formatter.Deserialize(stream);
-					RowNotes		= (ArrayList)formatter.Deserialize(stream);
+					RowAttachmentContents	= (ArrayList)formatter.Deserialize(stream);
 					RowLinks		= (ArrayList)formatter.Deserialize(stream);
 
 					for(int x=0; x<RowAttachments.Count; x++)
@@ -2924,16 +2924,16 @@ namespace Requirements.Forms
 			}
 		}
 
-		public void SetRowNotes(int row, ArrayList notes)
+		public void SetRowAttachmentContents(int row, ArrayList contents)
 		{
-			RowNotes[row] = notes;
+			RowAttachmentContents[row] = contents;
 		}
 
-		public ArrayList GetRowNotes(int row)
+		public ArrayList GetRowAttachmentContents(int row)
 		{
-			if(RowNotes[row] == null)
+			if(RowAttachmentContents[row] == null)
 				return new ArrayList();
-			return (ArrayList)RowNotes[row];
+			return (ArrayList)RowAttachmentContents[row];
 		}
 
 		public void SetRowAttachments(int row, ArrayList attachments)

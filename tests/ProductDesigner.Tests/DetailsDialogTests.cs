@@ -82,7 +82,7 @@ namespace Requirements.Tests
 			Assert.Equal("Open", grid[2,13].Value.ToString());
 			Assert.Equal("True", grid[2,14].Value.ToString());
 			Assert.Equal(Path.GetFileName(attachment), main.GetRowAttachments(2)[0]);
-			Assert.Equal(new byte[] { 1, 2, 3 }, (byte[])main.GetRowNotes(2)[0]);
+			Assert.Equal(new byte[] { 1, 2, 3 }, (byte[])main.GetRowAttachmentContents(2)[0]);
 			Assert.Equal("http://localhost/spec", main.GetRowLinks(2)[0]);
 			Assert.NotNull(grid[2,3].MkImage);
 			File.Delete(attachment);

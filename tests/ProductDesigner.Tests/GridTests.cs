@@ -259,19 +259,19 @@ namespace Requirements.Tests
 		}
 
 		[Fact]
-		public void DeletedRowsTakeTheirNotesAttachmentsAndLinksWithThem()
+		public void DeletedRowsTakeTheirAttachmentsAndLinksWithThem()
 		{
 			Open();
 			Rows("A", "B", "C", "D", "E");
 			for(int row=2; row<7; row++)
 			{
-				main.SetRowNotes(row, new ArrayList(new string[] { "note " + grid[row,4].Value }));
+				main.SetRowAttachmentContents(row, new ArrayList(new string[] { "contents " + grid[row,4].Value }));
 				main.SetRowAttachments(row, new ArrayList(new string[] { "file " + grid[row,4].Value }));
 				main.SetRowLinks(row, new ArrayList(new string[] { "link " + grid[row,4].Value }));
 			}
 			grid.SelectCell(grid[3,4]);
 			TestSupport.Call(main, "OnDeleteRequirement", null, EventArgs.Empty);
-			Assert.Equal("note A", main.GetRowNotes(2)[0]);
+			Assert.Equal("contents A", main.GetRowAttachmentContents(2)[0]);
 			Assert.Equal("file C", main.GetRowAttachments(3)[0]);
 			Assert.Equal("link C", main.GetRowLinks(3)[0]);
 
@@ -280,7 +280,7 @@ namespace Requirements.Tests
 			TestSupport.WhenShown(typeof(Form), "Confirmation", new TestSupport.FormAction(PressYes));
 			Toolbar("Delete");
 			Assert.Equal("E", grid[3,4].Value);
-			Assert.Equal("note E", main.GetRowNotes(3)[0]);
+			Assert.Equal("contents E", main.GetRowAttachmentContents(3)[0]);
 			Assert.Equal("file E", main.GetRowAttachments(3)[0]);
 			Assert.Equal("link E", main.GetRowLinks(3)[0]);
 			CloseMain();

@@ -49,7 +49,7 @@ namespace Requirements.Tests
 			form.ResourceOptions.Add("(None)", 0);
 			for(int c=0; c<500; c++)
 			{
-				form.RowNotes.Add(new ArrayList());
+				form.RowAttachmentContents.Add(new ArrayList());
 				form.RowAttachments.Add(new ArrayList());
 				form.RowLinks.Add(new ArrayList());
 			}
