@@ -1975,27 +1975,24 @@ namespace Requirements.Forms
 
 		private void OnHelpContents(object sender, System.EventArgs e)
 		{
-			HelpNavigator theHelpNavigator = HelpNavigator.TableOfContents;
-			Help.ShowHelp(this, Application.StartupPath + "/ProductDesignerHelp.chm", theHelpNavigator);
+			Help.ShowHelp(this, Application.StartupPath + "/ProductDesignerHelp.chm", HelpNavigator.TableOfContents);
 		}
 
 		private void OnGettingStarted(object sender, System.EventArgs e)
 		{
-			HelpNavigator theHelpNavigator = HelpNavigator.Topic;
 			HelpProvider helpProvider = new HelpProvider();
 			helpProvider.HelpNamespace = Application.StartupPath + "/ProductDesignerHelp.chm";
 			helpProvider.SetHelpKeyword(this, "Source/GettingStarted.htm");
-			helpProvider.SetHelpNavigator(this, theHelpNavigator);
+			helpProvider.SetHelpNavigator(this, HelpNavigator.Topic);
 			Help.ShowHelp(this, helpProvider.HelpNamespace, "Source/GettingStarted.htm");
 		}
 
 		private void OnWhatsNew(object sender, System.EventArgs e)
 		{
-			HelpNavigator theHelpNavigator = HelpNavigator.Topic;
 			HelpProvider helpProvider = new HelpProvider();
 			helpProvider.HelpNamespace = Application.StartupPath + "/ProductDesignerHelp.chm";
 			helpProvider.SetHelpKeyword(this, "Source/WhatsNew.htm");
-			helpProvider.SetHelpNavigator(this, theHelpNavigator);
+			helpProvider.SetHelpNavigator(this, HelpNavigator.Topic);
 			Help.ShowHelp(this, helpProvider.HelpNamespace, "Source/WhatsNew.htm");
 		}
 
@@ -2286,8 +2283,7 @@ namespace Requirements.Forms
 			}
 			if(e.KeyCode == System.Windows.Forms.Keys.F1)
 			{
-				HelpNavigator theHelpNavigator = HelpNavigator.TableOfContents;
-				Help.ShowHelp(this, Application.StartupPath + "/ProductDesignerHelp.chm", theHelpNavigator);
+				Help.ShowHelp(this, Application.StartupPath + "/ProductDesignerHelp.chm", HelpNavigator.TableOfContents);
 			}
 		}
 
@@ -2377,9 +2373,9 @@ namespace Requirements.Forms
 			sheet.SelectCell(sheet[2,4]);
 		}
 
-		public void InsertRequirementRow(ref SheetGrid sheet, int rowToInsertAt, bool shouldIDoIt)
+		public void InsertRequirementRow(ref SheetGrid sheet, int rowToInsertAt, bool addRow)
 		{
-			if(shouldIDoIt)
+			if(addRow)
 				sheet.AddRow(rowToInsertAt);
 
 			CellDefaults defaults = new CellDefaults();
@@ -2472,7 +2468,7 @@ namespace Requirements.Forms
 
 		public void ApplyRowStriping(ref SheetGrid sheet)
 		{
-			bool isFlagSet = false;
+			bool isAlternateRow = false;
 
 			for(int x=2;x<sheet.RowCount;x++)
 			{
@@ -2481,18 +2477,18 @@ namespace Requirements.Forms
 				for(int y=2;y<sheet.ColCount;y++)
 				{
 					sheet[x,y].ColourBorder(Color.FromArgb(148,190,231));
-					if(isFlagSet)
+					if(isAlternateRow)
 						sheet[x,y].TxtBackColor = Color.FromArgb(239,243,255);
 					else
 						sheet[x,y].TxtBackColor = Color.FromArgb(231,235,247);
 				}
-				isFlagSet = !isFlagSet;
+				isAlternateRow = !isAlternateRow;
 			}
 		}
 
 		public void ApplyRowStriping(ref SheetGrid sheet, int fromRow, int toRow)
 		{
-			bool isFlagSet = false;
+			bool isAlternateRow = false;
 			for(int x=fromRow; x<toRow; x++)
 			{
 				sheet[x,1].Value  = x-1;
@@ -2500,12 +2496,12 @@ namespace Requirements.Forms
 				for(int y=2; y<sheet.ColCount; y++)
 				{
 					sheet[x,y].ColourBorder(Color.FromArgb(148,190,231));
-					if(isFlagSet)
+					if(isAlternateRow)
 						sheet[x,y].TxtBackColor = Color.FromArgb(239,243,255);
 					else
 						sheet[x,y].TxtBackColor = Color.FromArgb(231,235,247);
 				}
-				isFlagSet = !isFlagSet;
+				isAlternateRow = !isAlternateRow;
 			}
 		}
 
@@ -3155,7 +3151,7 @@ namespace Requirements.Forms
 					{
 						this.Cursor = Cursors.WaitCursor;
 						RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(@"Software\ProductDesigner\Settings");
-						if(registryKey != null && (string)registryKey.GetValue("PrdTemplate") != null)
+						if(registryKey != null && registryKey.GetValue("PrdTemplate") != null)
 							template = (string)registryKey.GetValue("PrdTemplate");
 
 						wordApp = new Word.ApplicationClass();
@@ -3656,7 +3652,7 @@ namespace Requirements.Forms
 			try
 			{
 				RegistryKey registryKey = Registry.CurrentUser.CreateSubKey(@"Software\ProductDesigner\Settings");
-				if((string)registryKey.GetValue("LastChecked") != null)
+				if(registryKey.GetValue("LastChecked") != null)
 				{
 					long ticks = long.Parse((string)registryKey.GetValue("LastChecked"));
 					DateTime lastChecked = new DateTime(ticks);
