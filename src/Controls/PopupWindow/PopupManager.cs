@@ -346,10 +346,10 @@ namespace Requirements.Controls.PopupWindow
                         prev_top = ArrangePopup(popup, prev_top);
                 }
 
-                // The check and the Reset run under the queue's lock, so a popup that Show queues
-                // either is seen here or sets the event after the Reset.
                 Thread.Sleep(tickInterval);
-                // Reset the startEvent when no popup is displayed or waiting
+                // Reset the startEvent when no popup is displayed or waiting. The check and the
+                // Reset run under the queue's lock, so a popup that Show queues either is seen here
+                // or sets the event after the Reset.
                 lock (this)
                 {
                     if (activePopups.Count == 0 && pendingQueue.Count == 0)
